@@ -1,0 +1,57 @@
+//
+// Bi-directional and uni-directional binder for parameters. 
+// Implements 3 versions of Binders with various behaviour tertal.
+// This code is simple, can be significantly improved.
+//
+
+using UnityEngine;
+
+public class Binding
+{
+    //========================================================//
+
+    public Binding (IParameter primary, IParameter secondary)
+    {
+        mPrimary = primary;
+        mPrimary.OnChange += OnPrimaryChanged;
+
+        mSecondary = secondary;
+        mSecondary.OnChange += OnSecondaryChanged;
+    }
+
+    public IParameter Primary   { get { return mPrimary; } }
+    public IParameter Secondary { get { return mSecondary; } }
+
+    public void ApplyPrimary()
+    {
+        Secondary.Value = Primary.Value;
+    }
+
+    public void ApplySecondary()
+    {
+        Primary.Value = Secondary.Value;
+    }
+
+    private void OnPrimaryChanged (IParameter parameter)
+    {
+        if (mSecondary.Value != parameter.Value)
+        {
+            mSecondary.Value = parameter.Value;
+        }
+    }
+
+    private void OnSecondaryChanged (IParameter parameter)
+    {
+        if (mPrimary.Value != parameter.Value)
+        {
+            mPrimary.Value = parameter.Value;
+        }
+    }
+
+    //========================================================//
+
+    IParameter mPrimary;
+    IParameter mSecondary;
+
+    //========================================================//
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CommandApply : CommandMessage
+{
+    //========================================================//
+
+    public override void Execute () 
+    {
+        Message("Apply");
+    }
+
+    //========================================================//
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CommandCancel : CommandMessage 
+{
+    //========================================================//
+
+    public override void Execute () 
+    {
+        Message("Cancel");
+    }
+
+    //========================================================//
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CommandHideAdmob : CommandBase 
+{
+    //========================================================//
+
+    public override void Execute () 
+    {
+        TemplateAdmob.Hide();
+    }
+
+    //========================================================//
+}

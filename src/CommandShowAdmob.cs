@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CommandShowAdmob : CommandBase
+{
+    //========================================================//
+
+	public override void Execute () 
+    {
+        TemplateAdmob.Show();
+	}
+
+    //========================================================//
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TemplateGroup : TemplateBase
+{
+	#region Template Group
+	#endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TemplateMenu : TemplateBase
+{
+	#region Template Menu
+	#endregion
+}
