@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SideDecorationData
+{
+	public NodeIndex checkNode;
+	public float prefabRotation;
+}
