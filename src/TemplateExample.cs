@@ -17,7 +17,7 @@ public class TemplateExample : MonoBehaviour
         {
             // Receiving signals
             {
-                mTemplateNotifier = TemplateRoot.Instance.FindTemplate<TemplateNotifier>("Gamaplay.Start");
+                mTemplateNotifier = TemplateRoot.Instance.FindTemplate<TemplateNotifier>("Gameplay.Start");
                 mTemplateNotifier.OnNotify += CalledWhenNotificationReceived;
             }
         }
