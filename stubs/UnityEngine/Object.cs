@@ -172,7 +172,10 @@ namespace UnityEngine
             foreach (Component c in original.mComponents.Skip(1))
             {
                 Component clone = (Component)Activator.CreateInstance(c.GetType());
-                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                IEnumerable<FieldInfo> fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+                if (c.GetType().Assembly == typeof(Object).Assembly)
+                    fields = fields.Concat(c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly));
+                foreach (FieldInfo f in fields)
                 {
                     object value = f.GetValue(c);
                     f.SetValue(clone, value is Array ? ((Array)value).Clone() : value);
