@@ -16,6 +16,12 @@ public static class Play
         Scene.Build(configuration == null ? Resources.Load<TextAsset>("Configuration") : new TextAsset(configuration));
     }
 
+    // The shipped configuration with more templates at the end of its root.
+    public static void StartWith(string templates)
+    {
+        Start(Resources.Load<TextAsset>("Configuration").text.Replace("</root>", templates + "</root>"));
+    }
+
     public static void Wait(float seconds) { Engine.Run(seconds); }
 
     public static void Click(string name) { Assert.True(Scene.Click(name), name); Engine.Step(); }
@@ -33,6 +39,16 @@ public static class Play
         StringWriter log = new StringWriter();
         Console.SetError(log);
         try { action(); } finally { Console.SetError(error); }
+        return log.ToString();
+    }
+
+    // Runs the action and returns what it printed.
+    public static string Output(Action action)
+    {
+        TextWriter output = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(output); }
         return log.ToString();
     }
 }
