@@ -325,7 +325,7 @@ public class UTTrajectory
             CalculateRadius();
             CalculateAngle();
 
-            Length = Angle / 360 * 2 * Mathf.PI * Radius;
+            Length = Angle * Radius;
 
             Points = new[] { Center, Start, End };
             Offset = 0;
@@ -347,7 +347,7 @@ public class UTTrajectory
             CalculateRadius();
             CalculateAngle();
             
-            Length = Angle / 360 * 2 * Mathf.PI * Radius;
+            Length = Angle * Radius;
             
             Points = new[] { Center, Start, End };
             Offset = offset;
@@ -359,7 +359,7 @@ public class UTTrajectory
         public Vector3 Center { get; private set; }
 
         /* Property: Radius
-         * The radius of this ArcSegment, derived from start and end points.
+         * The radius of this ArcSegment, the distance from center to start.
          */
         public float Radius { get; private set; }
 
@@ -395,7 +395,7 @@ public class UTTrajectory
         
         private void CalculateRadius()
         {
-            Radius = (float) Math.Sqrt(Math.Pow(End.x - Start.x, 2) + Math.Pow(End.y - Start.y, 2) + Math.Pow(End.z - Start.z, 2));
+            Radius = (Start - Center).magnitude;
         }
 
         private void CalculateAngle()
@@ -419,9 +419,9 @@ public class UTTrajectory
          */
         public Vector3 LerpByLength(float length)
         {
-            float alpha = length / Length - Offset * Angle;
-            Vector3 x = new Vector3(Radius * (float) Math.Cos(alpha) * Start.x, Radius * (float) Math.Cos(alpha) * Start.y, Radius * (float) Math.Cos(alpha) * Start.z);
-            Vector3 y = new Vector3(Radius * (float) Math.Sin(alpha) * End.x, Radius * (float) Math.Sin(alpha) * End.y, Radius * (float) Math.Sin(alpha) * End.z);
+            float alpha = (length - Offset) / Length * Angle;
+            Vector3 x = (Start - Center) * (float) (Math.Sin(Angle - alpha) / Math.Sin(Angle));
+            Vector3 y = (End - Center) * (float) (Math.Sin(alpha) / Math.Sin(Angle));
 
             return Center + x + y;
         }
@@ -437,8 +437,8 @@ public class UTTrajectory
         {
             // Angle is in radians, so progress 0.5 of a quarter arc gives alpha π/4.
             float alpha = progress * Angle;
-            Vector3 x = new Vector3(Radius * (float) Math.Cos(alpha) * Start.x, Radius * (float) Math.Cos(alpha) * Start.y, Radius * (float) Math.Cos(alpha) * Start.z);
-            Vector3 y = new Vector3(Radius * (float) Math.Sin(alpha) * End.x, Radius * (float) Math.Sin(alpha) * End.y, Radius * (float) Math.Sin(alpha) * End.z);
+            Vector3 x = (Start - Center) * (float) (Math.Sin(Angle - alpha) / Math.Sin(Angle));
+            Vector3 y = (End - Center) * (float) (Math.Sin(alpha) / Math.Sin(Angle));
             
             return Center + x + y;
         }
