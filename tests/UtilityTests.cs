@@ -26,6 +26,22 @@ public class UtilityTests
     }
 
     [Fact]
+    public void ArcSegmentGivesPositionsAlongTheArcAndItsLength()
+    {
+        float half = (float)System.Math.Sqrt(0.5);
+        UTTrajectory.ArcSegment quarter = new UTTrajectory.ArcSegment(new Vector3(), new Vector3(1, 0, 0), new Vector3(0, 1, 0), 2);
+        Assert.Equal(Mathf.PI / 2, quarter.Length, 4);
+        Near(new Vector3(1, 0, 0), quarter.Lerp(0));
+        Near(new Vector3(half, half, 0), quarter.Lerp(0.5f));
+        Near(new Vector3(0, 1, 0), quarter.Lerp(1));
+        Near(new Vector3(half, half, 0), quarter.LerpByLength(2 + Mathf.PI / 4));
+
+        UTTrajectory.ArcSegment moved = new UTTrajectory.ArcSegment(new Vector3(1, 1, 0), new Vector3(3, 1, 0), new Vector3(1, 3, 0));
+        Assert.Equal(Mathf.PI, moved.Length, 4);
+        Near(new Vector3(1 + 2 * half, 1 + 2 * half, 0), moved.Lerp(0.5f));
+    }
+
+    [Fact]
     public void WalkerWalksBothWaysAndStopsAtTheEnds()
     {
         UTTrajectory path = new UTTrajectory(new List<Vector3> { new Vector3(0, 0, 0), new Vector3(10, 0, 0) });
