@@ -20,7 +20,7 @@ public class TemplateTests
     [Fact]
     public void ConfigurationCreatesExtendsClonesAndAddsAnonymousTemplates()
     {
-        Play.StartWith("<group name=\"Group.Created\"><notifier /></group><menu name=\"Menu.Copy\" bind=\"Menu.Game\" />");
+        Play.StartWith("<group Name=\"Group.Created\"><notifier /></group><menu name=\"Menu.Copy\" bind=\"Menu.Game\" />");
         TemplateBase root = TemplateRoot.Instance;
 
         TemplateGroup group = root.FindTemplate<TemplateGroup>("group.created");
@@ -47,8 +47,9 @@ public class TemplateTests
     public void ButtonsRunCommandListsWithValuesAndParameters()
     {
         string errors = Play.Errors(() => Play.StartWith("<parameter name=\"Parameter.Test.Level\" value=\"Level3\" />"
-            + Buttons("{ShowMenu(Menu.Options);HideMenu}", "Load($Parameter.Test.Level)", "Bogus", "Load(Level1,Level2)")));
+            + Buttons("{ShowMenu(Menu.Options);HideMenu}", "Load($Parameter.Test.Level)", "Bogus", "Load(Level1,Level2)", "Load($Missing)")));
         Assert.Contains("Command can't be instantiated: Bogus", errors);
+        Assert.Contains("Can't resolve parameter: Missing", errors);
 
         Assert.Equal("", Play.Errors(() => Play.Click("T.0")));
         Assert.False(Play.Active("Menu.Options"));
