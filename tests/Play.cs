@@ -32,23 +32,16 @@ public static class Play
 
     public static bool Active(string name) { return GameObject.Find(name) != null; }
 
-    // Runs the action and returns what it wrote to the error log.
-    public static string Errors(Action action)
-    {
-        TextWriter error = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { action(); } finally { Console.SetError(error); }
-        return log.ToString();
-    }
+    // Runs the action and returns what it wrote to the error log, or what it printed.
+    public static string Errors(Action action) { return Capture(action, Console.Error, Console.SetError); }
 
-    // Runs the action and returns what it printed.
-    public static string Output(Action action)
+    public static string Output(Action action) { return Capture(action, Console.Out, Console.SetOut); }
+
+    private static string Capture(Action action, TextWriter writer, Action<TextWriter> redirect)
     {
-        TextWriter output = Console.Out;
         StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(output); }
+        redirect(log);
+        try { action(); } finally { redirect(writer); }
         return log.ToString();
     }
 }
