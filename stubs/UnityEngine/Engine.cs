@@ -53,14 +53,14 @@ namespace UnityEngine
             Application.isQuitting = false;
         }
 
-        internal static IEnumerable<T> Live<T>() where T : Component
+        internal static List<T> Live<T>() where T : Object
         {
             return GameObject.sAll.Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).OfType<T>().ToList();
         }
 
         private static IEnumerable<Behaviour> Running()
         {
-            return Live<Behaviour>().Where(b => b.mEnabled && b.mAwake && b.gameObject.activeInHierarchy && !b.mDestroyed).ToList();
+            return Live<Behaviour>().Where(b => b.mEnabled && b.mAwake).ToList();
         }
 
         private static void Triggers()

@@ -56,7 +56,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return GameObject.sAll.Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).OfType<T>().ToArray();
+            return Engine.Live<T>().ToArray();
         }
     }
 
