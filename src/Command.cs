@@ -36,7 +36,7 @@ public static class Command
             }
         }
 
-        return commands;
+        return commands.Where(command => command != null);
     }
 
     public static void Execute (this IEnumerable<CommandBase> commands)
@@ -64,7 +64,10 @@ public static class Command
         else if (subDefinitions.Length == 2)
         {
             r =  template.InstantiateCommand(subDefinitions.First());
-            r.Parameters.AddRange(template.ResolveParameters(subDefinitions.Last()));
+            if (r != null)
+            {
+                r.Parameters.AddRange(template.ResolveParameters(subDefinitions.Last()));
+            }
         }
         else
         {

@@ -47,7 +47,7 @@ public class TemplateTests
     public void ButtonsRunCommandListsWithValuesAndParameters()
     {
         string errors = Play.Errors(() => Play.StartWith("<parameter name=\"Parameter.Test.Level\" value=\"Level3\" />"
-            + Buttons("{ShowMenu(Menu.Options);HideMenu}", "Load($Parameter.Test.Level)", "Bogus", "Load(Level1,Level2)", "Load($Missing)")));
+            + Buttons("{ShowMenu(Menu.Options);HideMenu}", "Load($Parameter.Test.Level)", "Bogus", "Load(Level1,Level2)", "Load($Missing)", "{Bogus(1);Load(Level4)}")));
         Assert.Contains("Command can't be instantiated: Bogus", errors);
         Assert.Contains("Can't resolve parameter: Missing", errors);
 
@@ -55,6 +55,7 @@ public class TemplateTests
         Assert.False(Play.Active("Menu.Options"));
         Assert.Contains("LoadLevelAdditive: Level3", Play.Output(() => Play.Click("T.1")));
         Assert.Contains("has incorrect parameters", Play.Errors(() => Play.Click("T.3")));
+        Assert.Contains("LoadLevelAdditive: Level4", Play.Output(() => Assert.Equal("", Play.Errors(() => Play.Click("T.5")))));
     }
 
     [Fact]
