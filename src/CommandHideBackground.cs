@@ -21,7 +21,7 @@ public class CommandHideBackground : CommandBase
 
     public void HideBackground (string hideBackgroundName)
     {
-        if (mCurrentBackground == null)
+        if (mCurrentBackground == null || mCurrentBackground.name != hideBackgroundName)
         {
             mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(hideBackgroundName);
         }
@@ -38,7 +38,7 @@ public class CommandHideBackground : CommandBase
 
     public void HideBackground (string hideBackgroundName, string hideBackgroundAnimation)
     {
-        if (mCurrentBackground == null)
+        if (mCurrentBackground == null || mCurrentBackground.name != hideBackgroundName)
         {
             mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(hideBackgroundName);
         }

@@ -21,7 +21,7 @@ public class CommandHidePanel : CommandBase
 
     public void HidePanel (string hidePanelName)
     {
-        if (mCurrentPanel == null)
+        if (mCurrentPanel == null || mCurrentPanel.name != hidePanelName)
         {
             mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplatePanel>(hidePanelName);
         }
@@ -37,7 +37,7 @@ public class CommandHidePanel : CommandBase
 
     public void HidePanel (string hidePanelName, string hidePanelAnimation)
     {
-        if (mCurrentPanel == null)
+        if (mCurrentPanel == null || mCurrentPanel.name != hidePanelName)
         {
             mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplatePanel>(hidePanelName);
         }

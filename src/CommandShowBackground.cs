@@ -21,7 +21,7 @@ public class CommandShowBackground : CommandBase
 
     public void ShowBackground (string showBackgroundName)
     {
-        if (mCurrentBackground == null)
+        if (mCurrentBackground == null || mCurrentBackground.name != showBackgroundName)
         {
             mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(showBackgroundName);
         }
@@ -38,7 +38,7 @@ public class CommandShowBackground : CommandBase
 
     public void ShowBackground (string showBackgroundName, string showBackgroundAnimation)
     {
-        if (mCurrentBackground == null)
+        if (mCurrentBackground == null || mCurrentBackground.name != showBackgroundName)
         {
             mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(showBackgroundName);
         }

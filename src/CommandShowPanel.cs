@@ -21,7 +21,7 @@ public class CommandShowPanel : CommandBase
 
     public void ShowPanel (string showPanelName)
     {
-        if (mCurrentPanel == null)
+        if (mCurrentPanel == null || mCurrentPanel.name != showPanelName)
         {
             mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplatePanel>(showPanelName);
         }
@@ -37,7 +37,7 @@ public class CommandShowPanel : CommandBase
 
     public void ShowPanel (string showPanelName, string showPanelAnimation)
     {
-        if (mCurrentPanel == null)
+        if (mCurrentPanel == null || mCurrentPanel.name != showPanelName)
         {
             mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplatePanel>(showPanelName);
         }

@@ -86,7 +86,7 @@ public class TemplateTests
     [Fact]
     public void PanelsShowAndHidePlainlyAndAnimated()
     {
-        Play.StartWith(Buttons("HidePanel(Panel.Main)", "ShowPanel(Panel.Main)", "HidePanel(Panel.Main,Hide)", "ShowPanel(Panel.Main,Show)"));
+        Play.StartWith("<panel name=\"Panel.Test\" />" + Buttons("HidePanel(Panel.Main)", "ShowPanel(Panel.Main)", "HidePanel(Panel.Main,Hide)", "ShowPanel(Panel.Main,Show)", "HidePanel(Panel.Test)", "ShowPanel(Panel.Test)"));
         AddClips("Panel.Main");
         Play.Click("T.0");
         Assert.False(Play.Active("Panel.Main"));
@@ -99,13 +99,20 @@ public class TemplateTests
         Assert.False(Play.Active("Panel.Main"));
         Play.Click("T.3");
         Assert.True(Play.Active("Panel.Main"));
+        Play.Click("T.4");
+        Assert.False(Play.Active("Panel.Test"));
+        Assert.True(Play.Active("Panel.Main"));
+        Play.Click("T.5");
+        Assert.True(Play.Active("Panel.Test"));
     }
 
     [Fact]
     public void BackgroundsShowAndHideByAlphaOrAnimation()
     {
-        Play.StartWith(Buttons("HideBackground(Background.Menu)", "ShowBackground(Background.Menu)", "HideBackground(Background.Menu,Hide)", "ShowBackground(Background.Menu,Show)"));
+        Play.StartWith("<background name=\"Background.Test\" />" + Buttons("HideBackground(Background.Menu)", "ShowBackground(Background.Menu)",
+            "HideBackground(Background.Menu,Hide)", "ShowBackground(Background.Menu,Show)", "HideBackground(Background.Test,Hide)", "ShowBackground(Background.Test,Show)"));
         AddClips("Background.Menu");
+        AddClips("Background.Test");
         UIPanel panel = GameObject.Find("Background.Menu").GetComponent<UIPanel>();
         Play.Click("T.0");
         Assert.Equal(0f, panel.alpha);
@@ -116,6 +123,12 @@ public class TemplateTests
         Assert.False(Play.Active("Background.Menu"));
         Play.Click("T.3");
         Assert.True(Play.Active("Background.Menu"));
+        Play.Click("T.4");
+        Play.Wait(0.6f);
+        Assert.False(Play.Active("Background.Test"));
+        Assert.True(Play.Active("Background.Menu"));
+        Play.Click("T.5");
+        Assert.True(Play.Active("Background.Test"));
     }
 
     [Fact]
