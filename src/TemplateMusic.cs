@@ -78,14 +78,16 @@ public class TemplateMusic : TemplateBase
         if (mAudioSource == null)
         {
             Debug.LogError(string.Format("TemplateMusic: couldn't initialize audiosource '{0}'", name));
+            return;
         }
-        if (mAudioSource.audio == null)
+        if (mAudioSource.clip == null)
         {
             Debug.LogError(string.Format("TemplateMusic: couldn't found audioclip '{0}'", Tag.FindAttribute("audioclip").Value));
         }
         if (mVolume == null)
         {
             Debug.LogError(string.Format("TemplateMusic: volume parameter is invalid '{0}'", name));
+            return;
         }
         if (mCurrentTemplateMusic == null)
         {

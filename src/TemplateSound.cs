@@ -45,6 +45,11 @@ public class TemplateSound : TemplateBase
             Debug.LogError(string.Format("TemplateSound: couldn't found audioclip for '{0}'", name));
             return;
         }
+        if (mVolume == null)
+        {
+            Debug.LogError(string.Format("TemplateSound: volume parameter is invalid '{0}'", name));
+            return;
+        }
         mAudioSource.volume = mVolume.ValueAsFloat;
         mAudioSource.Play();
     }
