@@ -143,7 +143,7 @@ public class MapGenerator : MonoBehaviour
 			
 			Vector3 position = new Vector3(x, y, -1.0f);
             Quaternion rotation = new Quaternion();
-            rotation.eulerAngles = new Vector3(45 + 90 * Random.Range(0, 3), prefab.transform.rotation.eulerAngles.y, 0);
+            rotation.eulerAngles = new Vector3(45 + 90 * Random.Range(0, 4), prefab.transform.rotation.eulerAngles.y, 0);
 			
 			GameObject bot = Instantiate(prefab) as GameObject;
 			bot.transform.position = position;

@@ -283,7 +283,7 @@ public class UTTrajectory
             // The trajectory-wide distance is turned into a local fraction. For Offset 7, Length 5
             // and distance 8 that gives (8 − 7) / 5 = 0.2, a point one fifth of the way from Start
             // to End.
-            return Vector3.Lerp(Start, End, (length - Offset) / Length);
+            return Vector3.Lerp(Start, End, Length > 0 ? (length - Offset) / Length : 0);
         }
 
         /* Method: Lerp
