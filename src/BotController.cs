@@ -43,7 +43,7 @@ public class BotController : MonoBehaviour
 	private void OnTriggerStay(Collider other)
 	{
 		if (other.gameObject.tag == "Bar")
-			mGame.BrakeBar(other.gameObject);
+			mGame.BreakBar(other.gameObject);
 	}
 
 	#endregion

@@ -357,7 +357,7 @@ public class GameController : MonoBehaviour
         }
 	}
 
-	public void BrakeBar(GameObject target)
+	public void BreakBar(GameObject target)
 	{
 		NodeType breakType = target.GetComponent<NodeController>().nodeType;
 
